@@ -1,0 +1,9 @@
+using GALREVAN.Communication.Entities.Enums;
+
+namespace GALREVAN.Communication.Apis.Models;
+
+public class CommentStatusRequestModel
+{
+    public virtual CommentStatusEnums StatusObj { get; set; }
+
+}
