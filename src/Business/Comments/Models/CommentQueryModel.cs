@@ -1,0 +1,5 @@
+namespace GALREVAN.Communication.Business.Comments.Models;
+
+public class CommentQueryModel : QueryModel
+{
+}

@@ -1,0 +1,5 @@
+namespace GALREVAN.Communication.Business.Reactions.Models;
+
+public class ReactionQueryModel : QueryModel
+{
+}

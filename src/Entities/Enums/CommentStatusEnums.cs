@@ -1,0 +1,8 @@
+namespace GALREVAN.Communication.Entities.Enums;
+
+public enum CommentStatusEnums
+{
+    WaitingForApproval,
+    Approved,
+    Rejected
+}
