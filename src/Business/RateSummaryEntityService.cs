@@ -21,7 +21,8 @@ public class RateSummaryEntityService : IRateSummaryEntityService
 
     public async Task UpdateAverageNumber(Guid applicationId)
     {
-        var reactions = await _dbContext.Reactions.Where(x => x.ApplicationId == applicationId).ToListAsync();
+        var reactions = await _dbContext.Reactions.Where(x => x.ApplicationId == applicationId)
+            .Select(x => new { x.ObjectId, x.TheReaction }).ToListAsync();
         var rates = reactions
             .Select(x => (x.ObjectId, IsRate: decimal.TryParse(x.TheReaction, CultureInfo.InvariantCulture, out var rate), Rate: rate))
             .Where(x => x.IsRate);
