@@ -1,6 +1,5 @@
 // Stand-in for the maker's framework (GALREVAN.Framework.Hangfire), handing on to Hangfire with in-memory storage.
 using Hangfire;
-using Hangfire.Dashboard;
 
 namespace GALREVAN.Framework.Hangfire;
 
@@ -9,11 +8,7 @@ public static class HangfireRegistration
     public static IServiceCollection RegisterHangfireComponents(this IServiceCollection services, IConfiguration configuration) =>
         services.AddHangfire(c => c.UseInMemoryStorage()).AddHangfireServer();
 
+    // No sign-in is asked for; Hangfire's default filter lets only requests from this machine in.
     public static IApplicationBuilder UseNoAuthorizedHangfireDashboard(this IApplicationBuilder app) =>
-        app.UseHangfireDashboard("/hangfire", new DashboardOptions { Authorization = new[] { new AllowAllFilter() } });
-
-    private class AllowAllFilter : IDashboardAuthorizationFilter
-    {
-        public bool Authorize(DashboardContext context) => true;
-    }
+        app.UseHangfireDashboard("/hangfire");
 }
