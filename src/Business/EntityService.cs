@@ -48,6 +48,12 @@ public abstract class EntityService<T> : IEntityService<T> where T : EntityBase
             query = query.Where(x => x.ObjectId == objectId);
         }
 
+        if (!string.IsNullOrEmpty(request.ObjectIds))
+        {
+            var objectIds = request.ObjectIds.Split(',').Select(Guid.Parse).ToArray();
+            query = query.Where(x => objectIds.Contains(x.ObjectId));
+        }
+
         var sort = string.IsNullOrEmpty(request.Sort) ? "-CreatedDate" : request.Sort;
         var property = sort.TrimStart('-');
         query = sort.StartsWith('-')

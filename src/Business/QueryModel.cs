@@ -4,6 +4,8 @@ public class QueryModel
 {
     public string ObjectId { get; set; }
 
+    public string ObjectIds { get; set; }
+
     public string Sort { get; set; }
 
     public int? PageSize { get; set; }

@@ -51,6 +51,7 @@ public class CommentController : ApiControllerBase
             }
 
             request.ObjectId = objectId;
+            request.ObjectIds = objectIds;
 
             if (!string.IsNullOrWhiteSpace(sort))
                 request.Sort = sort;

@@ -50,6 +50,7 @@ public class ReactionController : ApiControllerBase
             }
 
             request.ObjectId = objectId;
+            request.ObjectIds = objectIds;
 
             if (!string.IsNullOrWhiteSpace(sort))
                 request.Sort = sort;
