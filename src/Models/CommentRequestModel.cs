@@ -5,7 +5,7 @@ namespace GALREVAN.Communication.Apis.Models;
 
 public class CommentRequestModel
 {
-    public Guid ObjectId { get; set; }
+    public Guid? ObjectId { get; set; }
 
     [StringLength(20)]
     public string ObjectType { get; set; }
@@ -14,7 +14,7 @@ public class CommentRequestModel
 
     public string Message { get; set; }
 
-    public virtual CommentStatusEnums StatusObj { get; set; }
+    public virtual CommentStatusEnums? StatusObj { get; set; }
 
     public string Attachment { get; set; }
 }

@@ -4,7 +4,7 @@ namespace GALREVAN.Communication.Apis.Models;
 
 public class ReactionRequestModel
 {
-    public Guid ObjectId { get; set; }
+    public Guid? ObjectId { get; set; }
 
     [StringLength(20)]
     public string ObjectType { get; set; }

@@ -7,5 +7,5 @@ public static class AutoMapperUtils
 {
     public static IMapper GetIgnoreNullMapper<TSource, TDestination>() =>
         new MapperConfiguration(cfg => cfg.CreateMap<TSource, TDestination>()
-            .ForAllMembers(o => o.Condition((source, destination, member) => member != null))).CreateMapper();
+            .ForAllMembers(o => o.PreCondition((TSource source) => typeof(TSource).GetProperty(o.DestinationMember.Name)?.GetValue(source) != null))).CreateMapper();
 }
