@@ -74,6 +74,7 @@ public class ApiTests : IClassFixture<WebApplicationFactory<Startup>>
 
         Assert.Equal("post", updated.GetProperty("objectType").GetString());
         Assert.Equal("r1", updated.GetProperty("ref").GetString());
+        Assert.Equal(_objectId, updated.GetProperty("objectId").GetGuid());
         Assert.Equal(HttpStatusCode.BadRequest, unknown.StatusCode);
         Assert.Contains(notFound, await unknown.Content.ReadAsStringAsync());
     }
@@ -117,6 +118,10 @@ public class ApiTests : IClassFixture<WebApplicationFactory<Startup>>
     [Fact]
     public async Task ACallWithoutASignedInUser_Gets401() =>
         Assert.Equal(HttpStatusCode.Unauthorized, (await _factory.CreateClient().GetAsync("/v1/reaction")).StatusCode);
+
+    [Fact]
+    public async Task HangfireDashboard_RefusesAClientFromAnotherMachine() =>
+        Assert.Equal(HttpStatusCode.Unauthorized, (await _client.GetAsync("/hangfire")).StatusCode);
 
     [Fact]
     public async Task Swagger_ListsBothControllers()
