@@ -28,12 +28,10 @@ public class CommentController : ApiControllerBase
     public async Task<IActionResult> Get(Guid id)
     {
 
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             return await _commentService.GetAsync(applicationId ?? user.ApplicationId, id);
         });
-
-        return actionResult;
     }
 
     [HttpGet]
@@ -41,7 +39,7 @@ public class CommentController : ApiControllerBase
     public async Task<IActionResult> GetAll([FromQuery] string objectId,[FromQuery] string objectIds,
         [FromQuery] int? page = 1, [FromQuery] int? size = 20, [FromQuery] string sort = "", [FromQuery] string queryString = "{ }", [FromQuery] string filter = "")
     {
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             var request = System.Text.Json.JsonSerializer.Deserialize<CommentQueryModel>(queryString);
 
@@ -64,15 +62,13 @@ public class CommentController : ApiControllerBase
 
             return await _commentService.GetAllAsync(applicationId ?? user.ApplicationId, request);
         });
-
-        return actionResult;
     }
 
     [HttpPost]
     [ProducesResponseType(typeof(ResponseObject<Comment>), 200)]
     public async Task<IActionResult> Create([FromBody] CommentRequestModel model)
     {
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             var iMapper = AutoMapperUtils.GetIgnoreNullMapper<CommentRequestModel, Comment>();
 
@@ -80,14 +76,13 @@ public class CommentController : ApiControllerBase
 
             return await _commentService.SaveAsync(applicationId ?? user.ApplicationId, comment, user);
         });
-        return actionResult;
     }
 
     [HttpPut("{id}")]
     [ProducesResponseType(typeof(ResponseObject<Comment>), 200)]
     public async Task<IActionResult> Update(Guid id, [FromBody] CommentRequestModel model)
     {
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             var entity = await _commentService.GetAsync(applicationId ?? user.ApplicationId, id);
 
@@ -101,14 +96,13 @@ public class CommentController : ApiControllerBase
 
             return await _commentService.SaveAsync(applicationId ?? user.ApplicationId, entity, user);
         });
-        return actionResult;
     }
 
     [HttpDelete("{id}")]
     [ProducesResponseType(typeof(ResponseObject<Comment>), 200)]
     public async Task<IActionResult> Delete(Guid id)
     {
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             var entity = await _commentService.GetAsync(applicationId ?? user.ApplicationId, id);
 
@@ -119,29 +113,26 @@ public class CommentController : ApiControllerBase
 
             return await _commentService.DeleteAsync(applicationId ?? user.ApplicationId, id);
         });
-        return actionResult;
     }
 
     [HttpPost("delete")]
     [ProducesResponseType(typeof(ResponseObject<bool>), 200)]
     public async Task<IActionResult> DeleteMany([FromBody] Guid[] deleteIds)
     {
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             return await _commentService.DeleteManyAsync(applicationId ?? user.ApplicationId, deleteIds);
         });
-        return actionResult;
     }
 
     [HttpPost("{id}/status")]
     [ProducesResponseType(typeof(ResponseObject<Comment>), 200)]
     public async Task<IActionResult> ApproveComment(Guid id,[FromBody] CommentStatusRequestModel statusRequest)
     {
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             return await _commentService.UpdateStatusAsync(applicationId ?? user.ApplicationId, id, statusRequest.StatusObj);
         });
-        return actionResult;
     }
 
     [HttpGet("latest")]
@@ -149,13 +140,11 @@ public class CommentController : ApiControllerBase
     public async Task<IActionResult> GetLatestComment([FromQuery] DateTime? date,
         [FromQuery] int? page = 1, [FromQuery] int? size = 20, [FromQuery] string status = "")
     {
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             Enum.TryParse(status, out CommentStatusEnums commentStatus);
 
             return await _commentService.GetLatestCommentsAsync(applicationId ?? user.ApplicationId, date, commentStatus, page ?? 1, size ?? 20);
         });
-
-        return actionResult;
     }
 }

@@ -27,12 +27,10 @@ public class ReactionController : ApiControllerBase
     public async Task<IActionResult> Get(Guid id)
     {
 
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             return await _reactionService.GetAsync(applicationId ?? user.ApplicationId, id);
         });
-
-        return actionResult;
     }
 
     [HttpGet]
@@ -40,7 +38,7 @@ public class ReactionController : ApiControllerBase
     public async Task<IActionResult> GetAll([FromQuery] string objectId,[FromQuery] string objectIds,
         [FromQuery] int? page = 1, [FromQuery] int? size = 20, [FromQuery] string sort = "", [FromQuery] string queryString = "{ }", [FromQuery] string filter = "")
     {
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             var request = System.Text.Json.JsonSerializer.Deserialize<ReactionQueryModel>(queryString);
 
@@ -63,15 +61,13 @@ public class ReactionController : ApiControllerBase
 
             return await _reactionService.GetAllAsync(applicationId ?? user.ApplicationId, request);
         });
-
-        return actionResult;
     }
 
     [HttpPost]
     [ProducesResponseType(typeof(ResponseObject<Reaction>), 200)]
     public async Task<IActionResult> Create([FromBody] ReactionRequestModel model)
     {
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             var iMapper = AutoMapperUtils.GetIgnoreNullMapper<ReactionRequestModel, Reaction>();
 
@@ -79,14 +75,13 @@ public class ReactionController : ApiControllerBase
 
             return await _reactionService.SaveAsync(applicationId ?? user.ApplicationId, reaction, user);
         });
-        return actionResult;
     }
 
     [HttpPut("{id}")]
     [ProducesResponseType(typeof(ResponseObject<Reaction>), 200)]
     public async Task<IActionResult> Update(Guid id, [FromBody] ReactionRequestModel model)
     {
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             var entity = await _reactionService.GetAsync(applicationId ?? user.ApplicationId, id);
 
@@ -100,14 +95,13 @@ public class ReactionController : ApiControllerBase
 
             return await _reactionService.SaveAsync(applicationId ?? user.ApplicationId, entity, user);
         });
-        return actionResult;
     }
 
     [HttpDelete("{id}")]
     [ProducesResponseType(typeof(ResponseObject<Reaction>), 200)]
     public async Task<IActionResult> Delete(Guid id)
     {
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             var entity = await _reactionService.GetAsync(applicationId ?? user.ApplicationId, id);
 
@@ -118,17 +112,15 @@ public class ReactionController : ApiControllerBase
 
             return await _reactionService.DeleteAsync(applicationId ?? user.ApplicationId, id);
         });
-        return actionResult;
     }
 
     [HttpPost("delete/many")]
     [ProducesResponseType(typeof(ResponseObject<bool>), 200)]
     public async Task<IActionResult> DeleteMany([FromBody] Guid[] deleteIds)
     {
-        var actionResult = await ExecuteFunction(async (user, applicationId) =>
+        return await ExecuteFunction(async (user, applicationId) =>
         {
             return await _reactionService.DeleteManyAsync(applicationId ?? user.ApplicationId, deleteIds);
         });
-        return actionResult;
     }
 }
