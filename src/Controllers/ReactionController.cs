@@ -17,7 +17,7 @@ public class ReactionController : ApiControllerBase
 {
     private readonly IReactionService _reactionService;
 
-    public ReactionController(IReactionService reactionService, ILogger<CommentController> logger) : base(logger)
+    public ReactionController(IReactionService reactionService, ILogger<ReactionController> logger) : base(logger)
     {
         _reactionService = reactionService;
     }
