@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using GALREVAN.Communication.Entities;
+using GALREVAN.Communication.Entities.Enums;
 using Xunit;
 
 namespace GALREVAN.Communication.Apis.Tests;
@@ -96,9 +97,9 @@ public class ApiTests : IClassFixture<WebApplicationFactory<Startup>>
         await CreateAsync("comment", "waiting");
         var id = (await CreateAsync("comment", "approved")).GetProperty("id");
 
-        var approved = await DataAsync(await _client.PostAsJsonAsync($"/v1/comment/{id}/status", new { StatusObj = 1 }));
+        var approved = await DataAsync(await _client.PostAsJsonAsync($"/v1/comment/{id}/status", new { StatusObj = CommentStatusEnums.Approved }));
 
-        Assert.Equal(1, approved.GetProperty("statusObj").GetInt32());
+        Assert.Equal((int)CommentStatusEnums.Approved, approved.GetProperty("statusObj").GetInt32());
         Assert.Equal(new[] { "approved" }, await RefsAsync("/v1/comment/latest?status=Approved"));
         Assert.Equal(new[] { "waiting" }, await RefsAsync("/v1/comment/latest"));
         Assert.Empty(await RefsAsync($"/v1/comment/latest?date={DateTime.UtcNow.AddDays(1):yyyy-MM-dd}"));
